@@ -134,7 +134,7 @@ public class MainMenuController : UIScreen
 
     protected override void Handle_OnScreenChange(UIScreenType current, UIScreenType previous)
     {
-        if (current == UIScreenType.MainMenu)
+        if (current == UIScreenType.Main)
         {
             // Clearing this lets StartGame start a round again once the player is back on the
             // menu.
@@ -147,13 +147,13 @@ public class MainMenuController : UIScreen
             // This start time is read when the screen returns to MainMenu from Game.
             gameStart = Time.time;
         }
-        if (previous == UIScreenType.Game && current == UIScreenType.MainMenu)
+        if (previous == UIScreenType.Game && current == UIScreenType.Main)
         {
             // The round length is the time between the two screen changes. For example, entering
             // at 12.0 s and leaving at 95.3 s gives 83.3, which CeilToInt stores as 84.
             gameLenght = Time.time - gameStart;
             bool showRate = false;
-            if (Values.instance.GameType == GameType.SinglePlayer)
+            if (Values.instance.GameType == GameType.Single)
             {
                 ScoreManager.instance.LastSurvive = Mathf.CeilToInt(gameLenght);
                 // The branches are exclusive. A maximum score takes priority over the online
@@ -219,7 +219,7 @@ public class MainMenuController : UIScreen
     /// </summary>
     private void OpenGameScreen()
     {
-        if (Values.instance.GameType == GameType.SinglePlayer)
+        if (Values.instance.GameType == GameType.Single)
         {
             if (!gridManager.gameObject.activeSelf)
             {
@@ -264,7 +264,7 @@ public class MainMenuController : UIScreen
 
     private void SetTable()
     {
-        if (Values.instance.GameType == GameType.SinglePlayer)
+        if (Values.instance.GameType == GameType.Single)
         {
             // The score table stays hidden until a highscore above zero exists.
             scoreTable.SetActive(ScoreManager.instance.Highscore > 0);

@@ -170,23 +170,7 @@ namespace MimeMex
                 JoystickDPad_OnDPadDirectionChanged(DPadDirection.Down);
             }
 
-            // Exact equality works here because MoveTowards lands exactly on the target once the
-            // remaining distance is within one step.
-            if (transform.position == nextTranformPosition)
-            {
-                previousDirection = nextDirection;
-                // The 300+id "entering" mark is cleared before the cell is marked 200+id, so a
-                // cell never holds both. For id 3, 303 becomes 203.
-                RemovePreviousStatus(gridPosition, 300 + id);
-                ChangeUnitStatus(gridPosition, 200 + id);
-                ChooseDirection(nextDirection);
-                nextTranformPosition += nextTransformPositionDistance;
-                // The next cell is claimed as 300+id before gridPosition advances to it.
-                ChangeUnitStatus(nextGridPosition, 300 + id);
-                gridPosition = nextGridPosition;
-            }
-            // The speed is in units per second, so movement doesn't depend on frame rate.
-            transform.position = Vector3.MoveTowards(transform.position, nextTranformPosition, Time.deltaTime * Values.instance.PlayerSpeed);
+            Move();
         }
     }
 }
