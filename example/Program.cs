@@ -124,6 +124,7 @@ static class Program
 		InputField nameField = UnityEngine.Object.FindObjectOfType<InputField>();
 		if (nameField.gameObject.activeInHierarchy)
 			Console.WriteLine("  name field: " + nameField.text);
+		Console.WriteLine("sessions: " + UIScreenController.instance.SessionCount);
 		Console.WriteLine("camera size: " + Camera.main.orthographicSize.ToString("F2"));
 		if (GridManager.instance.gameObject.activeSelf)
 			Board();
