@@ -109,7 +109,7 @@ static class Program
 			.First(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
 		UnityEngine.Object target = UnityEngine.Object.FindObjectsOfType(type).First();
 		MethodInfo method = type.GetMethods().First(m => m.Name == args[0] && m.GetParameters().Length == args.Length - 1);
-		object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i + 1], p.ParameterType)).ToArray();
+		object[] values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i + 1]) : Convert.ChangeType(args[i + 1], p.ParameterType)).ToArray();
 		method.Invoke(target, values);
 	}
 
@@ -124,7 +124,7 @@ static class Program
 		InputField nameField = UnityEngine.Object.FindObjectOfType<InputField>();
 		if (nameField.gameObject.activeInHierarchy)
 			Console.WriteLine("  name field: " + nameField.text);
-		Console.WriteLine("sessions: " + UIScreenController.instance.SessionCount);
+		Console.WriteLine("sessions: " + UIScreenController.instance.SessionCount + ", volume: " + AudioListener.volume);
 		Console.WriteLine("camera size: " + Camera.main.orthographicSize.ToString("F2"));
 		if (GridManager.instance.gameObject.activeSelf)
 			Board();
@@ -135,6 +135,9 @@ static class Program
 	{
 		GridCell[][] cells = GridManager.instance.GridCells;
 		char[][] board = cells.Select(row => row.Select(Cell).ToArray()).ToArray();
+		foreach (Unit unit in GridManager.instance.Units)
+			if (unit != null && unit.UnitType == UnitType.Player)
+				Console.WriteLine("player " + (char)('A' + unit.Id - 1) + ": " + unit.UnitName + ", skin " + unit.HeadSprite.name);
 		foreach (Unit unit in GridManager.instance.Units)
 			if (unit != null)
 				board[unit.gridPosition.X][unit.gridPosition.Y] = (char)('A' + unit.Id - 1);
