@@ -351,25 +351,19 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>A blank texture: no pixels are kept.</summary>
 	public class Texture2D : Object
 	{
-		public readonly int width, height;
-
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite();
 		}
 	}
 
