@@ -187,6 +187,8 @@ namespace MimeMex {
 			RectTransform holder = UI<RectTransform>(name + "Holder", parent);
 			holder.anchoredPosition = holderPosition;
 			JoystickDPad pad = UI<JoystickDPad>(name, holder.gameObject);
+			// The pad sits where its holder does, so the press check and the drag share one centre.
+			(pad.transform as RectTransform).anchoredPosition = holderPosition;
 			(pad.transform as RectTransform).sizeDelta = new Vector2(300, 300);
 			pad.canvas = canvas.transform as RectTransform;
 			pad.image = pad.GetComponent<Image>();
