@@ -130,10 +130,7 @@ namespace UnityEngine
 				return;
 			bool was = activeInHierarchy;
 			active = value;
-			if (was && !activeInHierarchy)
-				Engine.Deactivate(this);
-			else if (!was && activeInHierarchy)
-				Engine.Activate(this);
+			Engine.Reactivate(this, was);
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -145,15 +142,8 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (required.type == typeof(RectTransform))
-				{
-					if (!(transformComponent is RectTransform))
-						ReplaceTransform();
-				}
-				else if (!components.Any(c => required.type.IsInstanceOfType(c)))
-				{
+				if (!components.Any(c => required.type.IsInstanceOfType(c)))
 					AddComponent(required.type);
-				}
 			}
 			if (type == typeof(RectTransform))
 			{
@@ -336,10 +326,7 @@ namespace UnityEngine
 		{
 			bool was = gameObject.activeInHierarchy;
 			SetParentSilently(newParent);
-			if (was && !gameObject.activeInHierarchy)
-				Engine.Deactivate(gameObject);
-			else if (!was && gameObject.activeInHierarchy)
-				Engine.Activate(gameObject);
+			Engine.Reactivate(gameObject, was);
 		}
 
 		internal void SetParentSilently(Transform newParent)
@@ -494,6 +481,15 @@ namespace UnityEngine
 		static bool Runs(MonoBehaviour b)
 		{
 			return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+		}
+
+		/// <summary>Runs Activate or Deactivate when the object's state in the hierarchy has changed from was.</summary>
+		internal static void Reactivate(GameObject g, bool was)
+		{
+			if (was && !g.activeInHierarchy)
+				Deactivate(g);
+			else if (!was && g.activeInHierarchy)
+				Activate(g);
 		}
 
 		/// <summary>Awake (once) and OnEnable for each script of the object, then of its active children.</summary>
