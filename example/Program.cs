@@ -14,6 +14,9 @@ static class Program
 	{
 		if (args.Length > 0)
 			Application.persistentDataPath = args[0];
+		// Seeded before the scene loads: the grid's colour fades started there draw from Random later on.
+		if (args.Length > 1)
+			UnityEngine.Random.InitState(int.Parse(args[1]));
 		MainScene.Load();
 		Engine.Frame();
 		Show();
@@ -72,14 +75,11 @@ static class Program
 			case "resume":
 				Engine.SendApplicationPause(false);
 				break;
-			case "seed":
-				UnityEngine.Random.InitState(int.Parse(words[1]));
-				break;
 			case "show":
 				Show();
 				break;
 			default:
-				Console.WriteLine("commands: frames N | key KEY | call TYPE METHOD [ARGS] | toggle OBJECT | name TEXT | dpad OBJECT X Y | swipe X1 Y1 X2 Y2 | pause | resume | seed N | show | quit");
+				Console.WriteLine("commands: frames N | key KEY | call TYPE METHOD [ARGS] | toggle OBJECT | name TEXT | dpad OBJECT X Y | swipe X1 Y1 X2 Y2 | pause | resume | show | quit");
 				break;
 		}
 	}
