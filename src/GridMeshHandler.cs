@@ -28,9 +28,8 @@ public class GridMeshHandler : MonoBehaviour {
 		if (instance == null) {
 			instance = this;
 		} else {
-			// The earlier stored instance is destroyed and the field keeps pointing at it; the new
-			// object does not take its place.
-			Destroy (instance);
+			// A later handler is the duplicate: it is destroyed, and the stored instance stays.
+			Destroy (this);
 		}
 
 
@@ -55,6 +54,7 @@ public class GridMeshHandler : MonoBehaviour {
 
 		//get submesh size, the largest divisor below 16
 
+		submeshSize = 0;
 		for (int i = 2; i < 16; i++) {
 			if(areaSize % i == 0){
 				submeshSize = i;

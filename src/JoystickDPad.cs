@@ -115,8 +115,12 @@ public class JoystickDPad : MonoBehaviour,
 
 	public void OnEndDrag(PointerEventData eventData)
 	{
-		pointerId = -1;
-		ChangeDirection(DPadDirection.None);
+		// Only the holding pointer's drag ending lets go.
+		if (eventData.pointerId == pointerId)
+		{
+			pointerId = -1;
+			ChangeDirection(DPadDirection.None);
+		}
 	}
 
 	public void OnPointerEnter(PointerEventData eventData)
@@ -127,8 +131,8 @@ public class JoystickDPad : MonoBehaviour,
 
 	public void OnPointerExit(PointerEventData eventData)
 	{
-		// A drag leaving the pad keeps control; only a plain hover exit lets go.
-		if (!eventData.dragging)
+		// A drag leaving the pad keeps control; only a plain hover exit of the holding pointer lets go.
+		if (!eventData.dragging && eventData.pointerId == pointerId)
 		{
 			pointerId = -1;
 			ChangeDirection(DPadDirection.None);
@@ -177,7 +181,7 @@ public class JoystickDPad : MonoBehaviour,
 	void SelectPointer(PointerEventData eventData)
 	{
 		if (direction == DPadDirection.None &&
-			Vector2.Distance(rectTransform.anchoredPosition + rectTransform.sizeDelta / 2, eventData.position) > threshold)
+			Vector2.Distance(centerPos, eventData.position) > threshold)
 		{
 			pointerId = eventData.pointerId;
 			eventData.pointerDrag = gameObject;

@@ -427,9 +427,13 @@ namespace UnityEngine
 			foreach (Coroutine c in ending)
 				if (coroutines.Contains(c) && !Step(c))
 					coroutines.Remove(c);
-			foreach (Object o in pendingDestroy.ToList())
+			// What OnDestroy destroys goes in the same pass.
+			while (pendingDestroy.Count > 0)
+			{
+				Object o = pendingDestroy[0];
+				pendingDestroy.RemoveAt(0);
 				DestroyNow(o);
-			pendingDestroy.Clear();
+			}
 		}
 
 		/// <summary>Sends OnApplicationPause(paused) to every active script, as the OS pausing the app does.</summary>
@@ -545,7 +549,11 @@ namespace UnityEngine
 				if (g.transform.parent != null)
 					g.transform.parent.children.Remove(g.transform);
 				foreach (Component c in g.components)
+				{
+					if (c is MonoBehaviour b && b.awoken)
+						Send(b, "OnDestroy");
 					c.destroyed = true;
+				}
 				g.destroyed = true;
 				gameObjects.Remove(g);
 			}
@@ -556,6 +564,8 @@ namespace UnityEngine
 					if (b.awoken && b.enabled && b.gameObject.activeInHierarchy)
 						Send(b, "OnDisable");
 					coroutines.RemoveAll(r => r.owner == (object)b);
+					if (b.awoken)
+						Send(b, "OnDestroy");
 				}
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);

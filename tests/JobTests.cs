@@ -53,6 +53,16 @@ public class JobTests
 		Assert.Equal("Best", Text("BestLabel"));
 		Assert.Equal("You", Object.FindObjectOfType<InputField>().text);
 		Assert.Equal(1, UIScreenController.instance.SessionCount);
+		// A second grid mesh handler waking leaves the first one registered and alive.
+		GridMeshHandler handler = GridMeshHandler.instance;
+		new GameObject("Extra").AddComponent<GridMeshHandler>();
+		Engine.Frame();
+		Assert.Same(handler, GridMeshHandler.instance);
+		Assert.True(handler != null);
+		// An area size with no divisor in 2..15 lays out no sub-meshes, even after a good one.
+		handler.CreateGridMeshes(17);
+		Engine.Frame();
+		Assert.Empty(handler.transform.Cast<Transform>());
 		Values.instance.PlayerName = "Zed";
 
 		Game.Load(keepData: true);
@@ -75,6 +85,8 @@ public class JobTests
 
 		tutorial.Close();
 		Assert.True(Game.Until(() => Values.instance.playerId > 0, 60) >= 0);
+		// A fresh unit's first step is one cell (0.2), set before it moves.
+		Assert.Equal(0.2f, Game.Get<Vector3>(Game.Player, "nextTransformPositionDistance").magnitude, 4);
 		Game.Frames(2);
 		Assert.Equal(UIScreenType.Game, UIScreenController.instance.CurrentScreenType);
 		Assert.True(GameObject.Find("GamePanel") != null);
@@ -125,8 +137,8 @@ public class JobTests
 				case "dpad":
 					// The right pad's centre on a 1080-wide screen: (1080 - 60 - 150, 60 + 150).
 					JoystickDPad pad = GameObject.Find("DPadRight").GetComponent<JoystickDPad>();
-					// Pressed at its centre, then dragged out.
-					var data = new PointerEventData { pointerId = 1, position = new Vector2(870, 210) };
+					// Pressed on the arm of the turn (a press in the dead zone is not taken), then dragged further out.
+					var data = new PointerEventData { pointerId = 1, position = new Vector2(870, 210) + offset };
 					pad.OnPointerEnter(data);
 					Assert.Equal(pad.gameObject, data.pointerDrag);
 					data.dragging = true;

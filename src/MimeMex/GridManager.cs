@@ -17,7 +17,7 @@ namespace MimeMex
         public int[] SquaresClosedByPlayer;
         Unit[] units;
         int[] userScores;
-        Color colorStandard = new Color(100, 100, 100, 255);
+        Color colorStandard = new Color32(100, 100, 100, 255);
         public List<int> DeathList = new List<int>();
         GridPosition[] eightWay = new GridPosition[]
         {
@@ -99,7 +99,9 @@ namespace MimeMex
             }
             else
             {
-                Destroy(instance);
+                // A later manager is the duplicate: it is destroyed and sets up nothing.
+                Destroy(this);
+                return;
             }
 
             areaSize = Values.instance.AreaSize;
@@ -483,7 +485,7 @@ namespace MimeMex
             x += minSpawnDist;
             y += minSpawnDist;
 
-            if (lookForPositionInFail || loopCount >= 10)
+            if (lookForPositionInFail)
             {
                 if (type == UnitType.AI)
                 {
@@ -594,7 +596,7 @@ namespace MimeMex
             x += 1;
             y += 1;
 
-            if (lookForPositionInFail || loopCount >= 10)
+            if (lookForPositionInFail)
             {
                 waitingUnitList.Add(new WaitingUnitInfo(name, type, Values.instance.BaseSize, Values.instance.BaseSize));
                 return;
@@ -764,16 +766,14 @@ namespace MimeMex
             {
                 for (int j = 0; j < areaSize; j++)
                 {
-                    // The else-if only works because min starts at int.MaxValue. The first match
-                    // sets a min but not a max, so a shape one cell wide leaves max at
-                    // int.MinValue.
+                    // Min and max are checked apart, so the first match sets both.
                     if (playerId == gridCells[i][j].CellStatus % 100)
                     {
                         if (minX > i)
                         {
                             minX = i;
                         }
-                        else if (maxX < i)
+                        if (maxX < i)
                         {
                             maxX = i;
                         }
@@ -781,7 +781,7 @@ namespace MimeMex
                         {
                             minY = j;
                         }
-                        else if (maxY < j)
+                        if (maxY < j)
                         {
                             maxY = j;
                         }

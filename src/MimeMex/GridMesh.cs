@@ -60,6 +60,11 @@ namespace MimeMex
 			meshFilter = GetComponent<MeshFilter>();
 		}
 
+		void OnDestroy()
+		{
+			Destroy(mesh);
+		}
+
 		/// <summary>
 		/// Tile index is rowIndex * ColumnCount + columnIndex and its first vertex is four times
 		/// that; indexes are not range-checked, so out-of-grid values throw or hit another tile.
@@ -203,6 +208,7 @@ namespace MimeMex
 			Vector3 sizeUp = transform.up * GridSize;
 			Vector3 sizeRight = transform.right * GridSize;
 
+			Destroy(mesh);
 			mesh = new Mesh();
 			vertices = new Vector3[vertexCount];
 			triangles = new int[trianglesCount];

@@ -82,12 +82,12 @@ namespace MimeMex {
 			gridPosition = startPosition;
 			this.id = id;
 			unitName = name;
+			divider = 5;
 			StartPosition(startDirection);
 
 			nameText = transform.GetChild(0).GetComponent<TextMesh>();
 			nameText.text = unitName;
 			
-			divider = 5;
 			killCount = 0;
 
 			transform.position = GridManager.instance.GetGridPosition(gridPosition.X, gridPosition.Y);
