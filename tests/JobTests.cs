@@ -80,7 +80,7 @@ public class JobTests
 		Game.Frames(2);
 		var tutorial = Object.FindObjectOfType<TutorialPopup>();
 		Assert.True(tutorial.isSelected);
-		Assert.True(tutorial.thePopupWhileUI.activeSelf);
+		Assert.True(tutorial.panel.activeSelf);
 		Assert.Equal(UIScreenType.Main, UIScreenController.instance.CurrentScreenType);
 
 		tutorial.Close();
@@ -291,10 +291,10 @@ public class JobTests
 			PopupController.instance.OpenPopup(PopupType.Tutorial);
 			PopupController.instance.OpenPopup(PopupType.ShareScreenshot);
 			Assert.Equal(new[] { PopupType.ShareScreenshot }, popups.Where(p => p.isSelected).Select(p => p.type));
-			Assert.Equal(new[] { PopupType.ShareScreenshot }, popups.Where(p => p.thePopupWhileUI.activeSelf).Select(p => p.type));
+			Assert.Equal(new[] { PopupType.ShareScreenshot }, popups.Where(p => p.panel.activeSelf).Select(p => p.type));
 
 			PopupController.instance.CloseAll();
-			Assert.DoesNotContain(popups, p => p.isSelected || p.thePopupWhileUI.activeSelf);
+			Assert.DoesNotContain(popups, p => p.isSelected || p.panel.activeSelf);
 			Assert.Equal(PopupType.ShareScreenshot, closed);
 		}
 		finally

@@ -112,12 +112,12 @@ namespace MimeMex {
 
 			PopupController popups = UI<PopupController>("Popups", canvas);
 			TutorialPopup tutorial = NewPopup<TutorialPopup>("TutorialPopup", PopupType.Tutorial, popups);
-			tutorial.messageOne = UIText("TutorialMessageOne", tutorial.thePopupWhileUI);
-			tutorial.messageTwo = UIText("TutorialMessageTwo", tutorial.thePopupWhileUI);
+			tutorial.messageOne = UIText("TutorialMessageOne", tutorial.panel);
+			tutorial.messageTwo = UIText("TutorialMessageTwo", tutorial.panel);
 			NewPopup<ChangeControllerPopup>("ChangeControllerPopup", PopupType.SwichController, popups);
 			NewPopup<OnlineUnlockedPopup>("OnlineUnlockedPopup", PopupType.OnlineUnlocked, popups);
 			Popup share = NewPopup<Popup>("ShareScreenshotPopup", PopupType.ShareScreenshot, popups);
-			popups.shareScreenshotMessage = UIText("ShareScreenshotMessage", share.thePopupWhileUI);
+			popups.shareScreenshotMessage = UIText("ShareScreenshotMessage", share.panel);
 
 			GridMeshHandler gridMeshHandler = Root("GridMeshHandler").AddComponent<GridMeshHandler>();
 			GameObject gridMeshPrefab = Engine.CreatePrefab("GridMesh");
@@ -169,7 +169,7 @@ namespace MimeMex {
 		static T NewPopup<T>(string name, PopupType type, PopupController parent) where T : Popup {
 			T popup = UI<T>(name, parent.gameObject);
 			popup.type = type;
-			popup.thePopupWhileUI = Panel(name + "Panel", popup.gameObject);
+			popup.panel = Panel(name + "Panel", popup.gameObject);
 			return popup;
 		}
 

@@ -12,7 +12,7 @@ namespace MimeMex
 
         public PopupType type;
 
-        public GameObject thePopupWhileUI;
+        public GameObject panel;
 
         public float animSpeed = 4f;
 
@@ -34,7 +34,7 @@ namespace MimeMex
             if (isSelected)
             {
                 isSelected = false;
-                thePopupWhileUI.SetActive(false);
+                panel.SetActive(false);
             }
         }
 
@@ -51,7 +51,7 @@ namespace MimeMex
         public virtual void Render()
         {
             isSelected = true;
-            thePopupWhileUI.SetActive(true);
+            panel.SetActive(true);
         }
     }
 }
