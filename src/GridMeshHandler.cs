@@ -17,7 +17,7 @@ public class GridMeshHandler : MonoBehaviour {
 
 	int subMeshAxisCount;
 
-	float subMeshEdgeLenght;
+	float subMeshEdgeLength;
 
 	int submeshSize;
 
@@ -60,7 +60,7 @@ public class GridMeshHandler : MonoBehaviour {
 				submeshSize = i;
 			}
 		}
-		subMeshEdgeLenght = submeshSize * Values.instance.GridSize;
+		subMeshEdgeLength = submeshSize * Values.instance.GridSize;
 		if (submeshSize != 0)
 		{
 			Debug.Log("Target : " + submeshSize);
@@ -77,7 +77,7 @@ public class GridMeshHandler : MonoBehaviour {
 					GridMesh g = Instantiate(meshesPrefab, pos, quat, gameObject.transform);
 					// Sub-meshes sit side by side, [i][j] at column j times the edge length and
 					// row i times the edge length, so global tiles line up across them.
-					g.CreateGridMesh(new Vector3(j * subMeshEdgeLenght, i * subMeshEdgeLenght, 0), submeshSize, submeshSize, 0);
+					g.CreateGridMesh(new Vector3(j * subMeshEdgeLength, i * subMeshEdgeLength, 0), submeshSize, submeshSize, 0);
 					gridMeshes[i][j] = g;
 
 				}
@@ -94,11 +94,11 @@ public class GridMeshHandler : MonoBehaviour {
 		columnIndex = 0;
 		// Maps a world point through its sub-mesh to a global tile index and clamps it into
 		// 0..areaSize-1; the result is always true, even for points off the grid.
-		rowIndex = (int)(position.y / subMeshEdgeLenght);
-		columnIndex = (int)(position.x / subMeshEdgeLenght);
+		rowIndex = (int)(position.y / subMeshEdgeLength);
+		columnIndex = (int)(position.x / subMeshEdgeLength);
 
-		float yOffset = position.y - subMeshEdgeLenght * rowIndex;
-		float xOffset = position.x - subMeshEdgeLenght * columnIndex;
+		float yOffset = position.y - subMeshEdgeLength * rowIndex;
+		float xOffset = position.x - subMeshEdgeLength * columnIndex;
 
 		rowIndex *= submeshSize;
 		columnIndex *= submeshSize;

@@ -26,7 +26,7 @@ public class MainMenuController : UIScreen
 
     private int countDownForIncentivizedAd;
 
-    private float gameLenght;
+    private float gameLength;
 
     private float gameStart;
 
@@ -151,11 +151,11 @@ public class MainMenuController : UIScreen
         {
             // The round length is the time between the two screen changes. For example, entering
             // at 12.0 s and leaving at 95.3 s gives 83.3, which CeilToInt stores as 84.
-            gameLenght = Time.time - gameStart;
+            gameLength = Time.time - gameStart;
             bool showRate = false;
             if (Values.instance.GameType == GameType.Single)
             {
-                ScoreManager.instance.LastSurvive = Mathf.CeilToInt(gameLenght);
+                ScoreManager.instance.LastSurvive = Mathf.CeilToInt(gameLength);
                 // The branches are exclusive. A maximum score takes priority over the online
                 // unlock, a top rank and the rate prompt.
                 if (ScoreManager.instance.LastScore == ScoreManager.instance.MaximumScore)
@@ -185,7 +185,7 @@ public class MainMenuController : UIScreen
             }
             // The base size is reset to the configured value before the next round.
             SetPlayButtons();
-            Debug.Log("gameLenght : " + gameLenght);
+            Debug.Log("gameLength : " + gameLength);
 
             ShowAd();
         }

@@ -126,7 +126,7 @@ namespace MimeMex
 
         private void Update()
         {
-            if (transform.position == nextTranformPosition)
+            if (transform.position == nextTransformPosition)
             {
                 Decide();
             }

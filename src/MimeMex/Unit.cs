@@ -8,7 +8,7 @@ namespace MimeMex {
 		protected int id = -1;
 		protected UnitDirection nextDirection, previousDirection;
 		protected GridPosition nextGridPosition;
-		protected Vector3 nextTranformPosition;
+		protected Vector3 nextTransformPosition;
 		protected Vector3 nextTransformPositionDistance;
 		protected string unitName;
 		protected UnitType unitType;
@@ -93,7 +93,7 @@ namespace MimeMex {
 			transform.position = GridManager.instance.GetGridPosition(gridPosition.X, gridPosition.Y);
 			// The starting target equals the current position, so no movement is pending after
 			// setup.
-			nextTranformPosition = transform.position;
+			nextTransformPosition = transform.position;
 
 			hasAddon3 = false;
 		}
@@ -105,20 +105,20 @@ namespace MimeMex {
 		protected void Move() {
 			// Exact equality works here because MoveTowards lands exactly on the target once the
 			// remaining distance is within one step.
-			if (transform.position == nextTranformPosition) {
+			if (transform.position == nextTransformPosition) {
 				previousDirection = nextDirection;
 				// The 300+id "entering" mark is cleared before the cell is marked 200+id, so a
 				// cell never holds both. For id 3, 303 becomes 203.
 				RemovePreviousStatus(gridPosition, 300 + id);
 				ChangeUnitStatus(gridPosition, 200 + id);
 				ChooseDirection(nextDirection);
-				nextTranformPosition += nextTransformPositionDistance;
+				nextTransformPosition += nextTransformPositionDistance;
 				// The next cell is claimed as 300+id before gridPosition advances to it.
 				ChangeUnitStatus(nextGridPosition, 300 + id);
 				gridPosition = nextGridPosition;
 			}
 			// The speed is in units per second, so movement doesn't depend on frame rate.
-			transform.position = Vector3.MoveTowards(transform.position, nextTranformPosition, Time.deltaTime * Values.instance.PlayerSpeed);
+			transform.position = Vector3.MoveTowards(transform.position, nextTransformPosition, Time.deltaTime * Values.instance.PlayerSpeed);
 		}
 
 		/// <summary>
