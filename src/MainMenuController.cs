@@ -231,11 +231,11 @@ public class MainMenuController : UIScreen
         }
     }
 
-    private void OpenSwitchControllerPopup()
+    private void TutorialPopup_OnTutorialClosed()
     {
         // The handler unsubscribes itself, so a later tutorial close doesn't open the game a
         // second time.
-        TutorialPopup.OnTutorialClosed -= new TutorialPopup.TutorialEvent(OpenSwitchControllerPopup);
+        TutorialPopup.OnTutorialClosed -= new TutorialPopup.TutorialEvent(TutorialPopup_OnTutorialClosed);
         OpenGameScreen();
     }
 
@@ -326,7 +326,7 @@ public class MainMenuController : UIScreen
             // The game then opens once the tutorial closes.
             if (UIScreenController.instance.SessionCount <= 1 && !PopupController.instance.TutorialShowed)
             {
-                TutorialPopup.OnTutorialClosed += new TutorialPopup.TutorialEvent(OpenSwitchControllerPopup);
+                TutorialPopup.OnTutorialClosed += new TutorialPopup.TutorialEvent(TutorialPopup_OnTutorialClosed);
                 PopupController.instance.OpenPopup(PopupType.Tutorial);
             }
             else

@@ -46,8 +46,8 @@ namespace MimeMex {
 			}
 		}
 
-		public void OpenScreenShotSharePopup(bool concure) {
-			shareScreenshotMessage.text = concure ? LanguageHandler.language.shareScreenshot.concure : LanguageHandler.language.shareScreenshot.message;
+		public void OpenScreenShotSharePopup(bool conquered) {
+			shareScreenshotMessage.text = conquered ? LanguageHandler.language.shareScreenshot.concure : LanguageHandler.language.shareScreenshot.message;
 			OpenPopup(PopupType.ShareScreenshot);
 		}
 

@@ -43,14 +43,14 @@ namespace MimeMex
 		private void SetCameraSize( int score )
 		{
 			float currentSize = Values.instance.MinimumCameraSize;
-			float[] currentSkinResizeValues = Values.instance.CameraResizeValues;
+			float[] cameraResizeValues = Values.instance.CameraResizeValues;
 			{
 				float zoomAmount = (Values.instance.MaximumCameraSize
-				                    - Values.instance.MinimumCameraSize) / currentSkinResizeValues.Length;
+				                    - Values.instance.MinimumCameraSize) / cameraResizeValues.Length;
 
-				for( int i = 0; i < currentSkinResizeValues.Length; ++ i)
+				for( int i = 0; i < cameraResizeValues.Length; ++ i)
 				{
-					if (score <= currentSkinResizeValues[i])
+					if (score <= cameraResizeValues[i])
 					{
 						Debug.Log("score : " + score + " <= cameraResizeValues " + i);
 						currentSize = Values.instance.MinimumCameraSize + (zoomAmount * i);
@@ -61,7 +61,7 @@ namespace MimeMex
 
 				// Scores beyond the last threshold get the maximum size, which the loop never
 				// reaches by itself.
-				if( score > currentSkinResizeValues[currentSkinResizeValues.Length - 1] )
+				if( score > cameraResizeValues[cameraResizeValues.Length - 1] )
 				{
 					currentSize = Values.instance.MaximumCameraSize;
 				}

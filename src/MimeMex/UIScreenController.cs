@@ -13,7 +13,7 @@ namespace MimeMex {
 		public delegate void ScreenChangeEvent( UIScreenType current, UIScreenType previous );
 		public static event ScreenChangeEvent OnScreenChanged;
 		private UIScreenType			currentScreenType;
-		private bool					facebookPageOppening = false;
+		private bool					facebookPageOpening = false;
 
 		public static UIScreenController instance;
 		private bool					leftApp = false;
