@@ -91,7 +91,7 @@ public class MainMenuController : UIScreen
     private void ChangeControllerPopup_OnChangeControllerClosed()
     {
         // The handler unsubscribes itself first, so one subscription opens the game only once.
-        ChangeControllerPopup.OnChangeControllerClosed -= new ChangeControllerPopup.ChangeControllerEvent(ChangeControllerPopup_OnChangeControllerClosed);
+        ChangeControllerPopup.OnChangeControllerClosed -= ChangeControllerPopup_OnChangeControllerClosed;
         OpenGameScreen();
     }
 
@@ -202,15 +202,15 @@ public class MainMenuController : UIScreen
         base.OnDisable();
         // This must mirror the subscriptions in OnEnable so that handlers don't pile up after the
         // object is re-enabled.
-        PopupController.OnPopupClosed -= new PopupController.PopupEvent(PopupController_OnPopupClosed);
-        UIScreenController.OnSessionCountChanged -= new UIScreenController.SessionEvent(UIScreenController_OnSessionCountChanged);
+        PopupController.OnPopupClosed -= PopupController_OnPopupClosed;
+        UIScreenController.OnSessionCountChanged -= UIScreenController_OnSessionCountChanged;
     }
 
     protected override void OnEnable()
     {
         base.OnEnable();
-        PopupController.OnPopupClosed += new PopupController.PopupEvent(PopupController_OnPopupClosed);
-        UIScreenController.OnSessionCountChanged += new UIScreenController.SessionEvent(UIScreenController_OnSessionCountChanged);
+        PopupController.OnPopupClosed += PopupController_OnPopupClosed;
+        UIScreenController.OnSessionCountChanged += UIScreenController_OnSessionCountChanged;
     }
 
     /// <summary>
@@ -235,7 +235,7 @@ public class MainMenuController : UIScreen
     {
         // The handler unsubscribes itself, so a later tutorial close doesn't open the game a
         // second time.
-        TutorialPopup.OnTutorialClosed -= new TutorialPopup.TutorialEvent(TutorialPopup_OnTutorialClosed);
+        TutorialPopup.OnTutorialClosed -= TutorialPopup_OnTutorialClosed;
         OpenGameScreen();
     }
 
@@ -326,7 +326,7 @@ public class MainMenuController : UIScreen
             // The game then opens once the tutorial closes.
             if (UIScreenController.instance.SessionCount <= 1 && !PopupController.instance.TutorialShowed)
             {
-                TutorialPopup.OnTutorialClosed += new TutorialPopup.TutorialEvent(TutorialPopup_OnTutorialClosed);
+                TutorialPopup.OnTutorialClosed += TutorialPopup_OnTutorialClosed;
                 PopupController.instance.OpenPopup(PopupType.Tutorial);
             }
             else

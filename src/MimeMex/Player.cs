@@ -101,29 +101,29 @@ namespace MimeMex
 
         private void OnDisable()
         {
-            UIEventManager.OnDirectionButtonClick -= new UIEventManager.DirectionButtonClickEvent(DirectionHandler);
+            UIEventManager.OnDirectionButtonClick -= DirectionHandler;
             // Unsubscribing depends on ControllerType. It must hold the same value as at enable
             // time for the removal to match the subscription.
             if(Values.instance.ControllerType == ControllerType.DPadLeft || Values.instance.ControllerType == ControllerType.DPadRight)
             {
-                JoystickDPad.OnDPadDirectionChanged -= new JoystickDPad.DPadAction(JoystickDPad_OnDPadDirectionChanged);
+                JoystickDPad.OnDPadDirectionChanged -= JoystickDPad_OnDPadDirectionChanged;
             }
             if (Values.instance.ControllerType == ControllerType.Swipe)
             {
-                SwipeManager.OnSwipeDetected -= new SwipeManager.OnSwipeDetectedHandler(SwipeManager_OnSwipeDetected);
+                SwipeManager.OnSwipeDetected -= SwipeManager_OnSwipeDetected;
             }
         }
 
         private void OnEnable()
         {
-            UIEventManager.OnDirectionButtonClick += new UIEventManager.DirectionButtonClickEvent(DirectionHandler);
+            UIEventManager.OnDirectionButtonClick += DirectionHandler;
             if (Values.instance.ControllerType == ControllerType.DPadLeft || Values.instance.ControllerType == ControllerType.DPadRight)
             {
-                JoystickDPad.OnDPadDirectionChanged += new JoystickDPad.DPadAction(JoystickDPad_OnDPadDirectionChanged);
+                JoystickDPad.OnDPadDirectionChanged += JoystickDPad_OnDPadDirectionChanged;
             }
             if (Values.instance.ControllerType == ControllerType.Swipe)
             {
-                SwipeManager.OnSwipeDetected += new SwipeManager.OnSwipeDetectedHandler(SwipeManager_OnSwipeDetected);
+                SwipeManager.OnSwipeDetected += SwipeManager_OnSwipeDetected;
             }
         }
 

@@ -40,12 +40,12 @@ namespace MimeMex
 
         protected virtual void OnDisable()
         {
-            PopupController.OnPopupOpened -= new PopupController.PopupEvent(Handle_OnPopupOpened);
+            PopupController.OnPopupOpened -= Handle_OnPopupOpened;
         }
 
         protected virtual void OnEnable()
         {
-            PopupController.OnPopupOpened += new PopupController.PopupEvent(Handle_OnPopupOpened);
+            PopupController.OnPopupOpened += Handle_OnPopupOpened;
         }
 
         public virtual void Render()
