@@ -40,7 +40,7 @@ public class GridMeshHandler : MonoBehaviour {
 	{
 		// Splits a global tile index into a sub-mesh and a local tile, e.g. with submeshSize 10
 		// tile (23, 7) becomes sub-mesh [2][0], local (3, 7).
-		gridMeshes[(rowIndex) / submeshSize][(columnIndex) / submeshSize].ChangeGridColor((rowIndex) % submeshSize, (columnIndex) % submeshSize, (Color32)color, type ,timestamp);
+		gridMeshes[rowIndex / submeshSize][columnIndex / submeshSize].ChangeGridColor(rowIndex % submeshSize, columnIndex % submeshSize, (Color32)color, type ,timestamp);
 	}
 
 	public void CreateGridMeshes(int areaSize)

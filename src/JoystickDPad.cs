@@ -143,8 +143,7 @@ public class JoystickDPad : MonoBehaviour,
 	{
 		if (Vector2.Distance(pos, centerPos) > threshold)
 		{
-			Vector2 chk = pos - centerPos;
-			Vector2 dir = chk.normalized;
+			Vector2 dir = (pos - centerPos).normalized;
 			// The 0.7 and 0.6 limits leave diagonal gaps, so near 45 degrees the pad returns None
 			// rather than picking an axis.
 			if (dir.y > 0.7f && dir.x > -0.6f && dir.x < 0.6f)

@@ -5,8 +5,7 @@ public class LanguageHandler {
 
     public static void InitializeLanguage()
     {
-        LanguageWrapper lw = new LanguageWrapper();
-        lw = JsonUtility.FromJson<LanguageWrapper>((Resources.Load("languages") as TextAsset).text);
+        LanguageWrapper lw = JsonUtility.FromJson<LanguageWrapper>((Resources.Load("languages") as TextAsset).text);
 		SystemLanguage current = Application.systemLanguage;
 
 		switch(Application.systemLanguage){

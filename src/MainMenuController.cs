@@ -141,7 +141,7 @@ public class MainMenuController : UIScreen
             started = false;
             SetTable();
         }
-        else if ((current == UIScreenType.Game))
+        else if (current == UIScreenType.Game)
         {
              
             // This start time is read when the screen returns to MainMenu from Game.

@@ -282,7 +282,7 @@ namespace MimeMex
                 }
                 else if (cellStatus >= 100 && cellStatus < 200 && cellStatus % 100 == list_200[0] % 200)
                 {
-                    cell.CellStatus = 100 + (cell.OwnerId);
+                    cell.CellStatus = 100 + cell.OwnerId;
                     cell.statusActions.Remove(list_200[0]);
                 }
             }

@@ -215,8 +215,8 @@ namespace MimeMex
 			uvs = new Vector2[vertexCount];
 			colors = new Color32[vertexCount];
 			colors_dirty = new bool[vertexCount];
-			for (int debug = 0; debug < colors_dirty.Length; debug++) {
-				colors_dirty [debug] = false;
+			for (int i = 0; i < colors_dirty.Length; i++) {
+				colors_dirty [i] = false;
 			}
 
 			for (int i = 0; i < RowCount; i++)

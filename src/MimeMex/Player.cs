@@ -32,24 +32,24 @@ namespace MimeMex
             {
                 if (previousDirection != UnitDirection.Up)
                 {
-                    ChooseDirection(0);
+                    ChooseDirection(UnitDirection.Up);
                 }
 
                 if (previousDirection != UnitDirection.Right)
                 {
-                    ChooseDirection(1);
+                    ChooseDirection(UnitDirection.Right);
                 }
             }
             else if (direction == 5)
             {
                 if (previousDirection != UnitDirection.Down)
                 {
-                    ChooseDirection(2);
+                    ChooseDirection(UnitDirection.Down);
                 }
 
                 if (previousDirection != UnitDirection.Left)
                 {
-                    ChooseDirection(3);
+                    ChooseDirection(UnitDirection.Left);
                 }
             }
         }
@@ -62,8 +62,7 @@ namespace MimeMex
 
             hasAddon1 = !string.IsNullOrEmpty(SkinHandler.instance.SelectedAddonOne);
             hasAddon2 = !string.IsNullOrEmpty(SkinHandler.instance.SelectedAddonTwo);
-            var headSprite = SkinHandler.instance.GetPlayerSkin();
-            headSpriteRenderer.sprite = headSprite;
+            headSpriteRenderer.sprite = SkinHandler.instance.GetPlayerSkin();
             // Only the default body is tinted with the per-id colour. Other skins keep their own
             // colours under white. GetPlayerSkin must return a sprite, or reading name throws.
             if (headSpriteRenderer.sprite.name.Contains("body_default"))
@@ -86,7 +85,7 @@ namespace MimeMex
             }
 
             // This requires a main camera that has a FollowingCamera component.
-            Camera.main.GetComponent<FollowingCamera>().SetTarget(base.transform);
+            Camera.main.GetComponent<FollowingCamera>().SetTarget(transform);
             nameText.characterSize = 0.06f;
         }
 

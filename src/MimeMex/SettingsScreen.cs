@@ -15,8 +15,7 @@ namespace MimeMex
 			{
                 string type = PlayerPrefs.GetString("ControllerType", "DPadRight");
 				// Enum.Parse throws if the stored string is not a ControllerType name.
-				ControllerType controller = (ControllerType) Enum.Parse (typeof(ControllerType), type);
-				return controller;
+				return (ControllerType) Enum.Parse (typeof(ControllerType), type);
 			}
 			// The setter updates both the live value and the stored preference.
 			set

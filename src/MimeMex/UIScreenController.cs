@@ -43,7 +43,7 @@ namespace MimeMex {
 			}
 			LanguageHandler.InitializeLanguage();
 			Application.targetFrameRate = 60;
-			DG.Tweening.DOTween.Init();
+			DOTween.Init();
 		}
 
 		public void ChangeScreen( UIScreenType type )
