@@ -289,9 +289,9 @@ namespace MimeMex
             else if (list_100.Count > 0)//önceki aksiyon stringi 100 ise
             {
                 // Several units claim this cell in the same frame. The claim from the unit with
-                // the largest last enclosed area wins, and removeId stays -1 only when list_100 is
+                // the largest last enclosed area wins, and winnerId stays -1 only when list_100 is
                 // empty. Heads of other units standing here die, and the winner gets the kill.
-                int removeId = -1;
+                int winnerId = -1;
                 int maxScore = -1;
                 foreach (int i in list_100)
                 {
@@ -299,23 +299,23 @@ namespace MimeMex
                     if (SquaresClosedByPlayer[index] > maxScore)
                     {
                         maxScore = SquaresClosedByPlayer[index];
-                        removeId = index;
+                        winnerId = index;
                     }
                 }
                 if (list_300.Count > 0)
                 {
                     foreach (int o in list_300)
                     {
-                        if (o % 300 != removeId && removeId != -1)
+                        if (o % 300 != winnerId && winnerId != -1)
                         {
                             DeathList.Insert(0, o % 300);
-                            AddKill(removeId);
+                            AddKill(winnerId);
                         }
                     }
                 }
-                if (removeId != -1)
+                if (winnerId != -1)
                 {
-                    cell.CellStatus = 100 + removeId;
+                    cell.CellStatus = 100 + winnerId;
                 }
                 foreach (int i in list_100)
                 {
@@ -330,20 +330,20 @@ namespace MimeMex
             {
                 for (int j = 0; j < gridCells.Length; j++)
                 {
-                    int statu = gridCells[i][j].CellStatus;
+                    int status = gridCells[i][j].CellStatus;
                     if (!gridCells[i][j].isColored)
                     {
-                        if (statu == 500)
+                        if (status == 500)
                         {
                             gridMeshHandler.ChangeGridColor(i, j, colorStandard, 0, gridCells[i][j].timestamp);
                         }
-                        else if (statu >= 100 && statu < 200)
+                        else if (status >= 100 && status < 200)
                         {
-                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor(statu % 100), 1, gridCells[i][j].timestamp);
+                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor(status % 100), 1, gridCells[i][j].timestamp);
                         }
-                        else if (statu >= 200 && statu < 300)
+                        else if (status >= 200 && status < 300)
                         {
-                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor_Var(statu % 200), 2, gridCells[i][j].timestamp);
+                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor_Var(status % 200), 2, gridCells[i][j].timestamp);
                         }
                         gridCells[i][j].isColored = true;
                     }
@@ -379,25 +379,25 @@ namespace MimeMex
             }
             GridPosition maxGridPosition = new GridPosition(x_max, y_max);
 
-            int statu = -1;
+            int status = -1;
             for (int i = minGridPosition.X; i <= maxGridPosition.X; i++)
             {
                 for (int j = minGridPosition.Y; j <= maxGridPosition.Y; j++)
                 {
-                    statu = gridCells[i][j].CellStatus;
+                    status = gridCells[i][j].CellStatus;
                     if (!gridCells[i][j].isColored)
                     {
-                        if (statu == 500)
+                        if (status == 500)
                         {
                             gridMeshHandler.ChangeGridColor(i, j, colorStandard, 0, gridCells[i][j].timestamp);
                         }
-                        else if (statu >= 100 && statu < 200)
+                        else if (status >= 100 && status < 200)
                         {
-                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor(statu % 100), 1, gridCells[i][j].timestamp);
+                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor(status % 100), 1, gridCells[i][j].timestamp);
                         }
-                        else if (statu >= 200 && statu < 300)
+                        else if (status >= 200 && status < 300)
                         {
-                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor_Var(statu % 200), 2, gridCells[i][j].timestamp);
+                            gridMeshHandler.ChangeGridColor(i, j, Values.instance.GetColor_Var(status % 200), 2, gridCells[i][j].timestamp);
                         }
                         gridCells[i][j].isColored = true;
                     }
@@ -552,7 +552,7 @@ namespace MimeMex
         IEnumerator CreateNewBaseAfterDead(UnitType type, string name)
         {
             yield return new WaitForSeconds(Random.Range(0.5f, 2f));
-            Debug.Log("CreateNewBaseAfterDeadc__Iterator2C " + name + type);
+            Debug.Log("CreateNewBaseAfterDead " + name + type);
             waitingUnitList.Add(new WaitingUnitInfo(name, type, Values.instance.BaseSize, Values.instance.BaseSize));
         }
 
@@ -850,13 +850,13 @@ namespace MimeMex
         {
             wayCells.Clear();
 
-            GridPosition pozition = cell.position;
+            GridPosition position = cell.position;
             for (int i = 0; i < fourWay.Length; i++)
             {
-                pozition = cell.position + fourWay[i];
-                if (IsCellInsideBorder(pozition.X, pozition.Y))
+                position = cell.position + fourWay[i];
+                if (IsCellInsideBorder(position.X, position.Y))
                 {
-                    wayCells.Add(gridCells[pozition.X][pozition.Y]);
+                    wayCells.Add(gridCells[position.X][position.Y]);
                 }
             }
             return wayCells.ToArray();
