@@ -80,8 +80,8 @@ namespace MimeMex
             {
                 if (units[id - 1] != null)
                 {
-                    Unit player = units[id - 1];
-                    player.killCount += 1;
+                    Unit unit = units[id - 1];
+                    unit.killCount += 1;
                     Debug.Log("Kill : " + units[id - 1].killCount);
                     units[id - 1].PlayAddon1(true);
                     units[id - 1].PlayAddon2(true);
