@@ -1,29 +1,11 @@
 // Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): not
 // Unity, and nothing is drawn. Texts, images, buttons, toggles (with their group), input fields and
-// layout values hold their state and call their listeners; pointer events are handed in by the host.
+// layout values hold their state, toggles call their listeners; pointer events are handed in by the host.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
 	public delegate void UnityAction<T0>(T0 arg0);
-
-	public class UnityEvent
-	{
-		readonly List<UnityAction> listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call)
-		{
-			listeners.Add(call);
-		}
-
-		public void Invoke()
-		{
-			foreach (UnityAction call in listeners.ToArray())
-				call();
-		}
-	}
 
 	public class UnityEvent<T0>
 	{
@@ -70,11 +52,6 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent
-		{
-		}
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
 	public class Toggle : Selectable
